@@ -1,0 +1,53 @@
+using UnityEngine;
+using System.Collections;
+
+public class CameraBehavior : MonoBehaviour
+{
+	public void startDamageCameraShake() {
+		StartCoroutine(shake(0.2f, 0.2f));
+	}
+
+	public void startRevolverFireCameraShake() {
+		StartCoroutine(shake(0.1f, 0.1f));
+	}
+	
+	public void startShotgunFireCameraShake() {
+		StartCoroutine(shake(0.1f, 0.2f));
+	}
+
+	public void startDeathCameraShake() {
+		StartCoroutine(shake(0.64f, 5f));
+	}
+
+	private IEnumerator shake(float duration, float magnitude) {
+		float elapsed = 0.0f;
+		
+		Vector3 originalCamPos = gameObject.transform.position;
+		
+		while (elapsed < duration) {
+			elapsed += Time.deltaTime;          
+			
+			float percentComplete = elapsed / duration;         
+			// Full strength for the first three quarters of the shake, then fades linearly to
+			// zero; at 90% done the damper is 1 - (3.6 - 3) = 0.4.
+			float damper = 1.0f - Mathf.Clamp(4.0f * percentComplete - 3.0f, 0.0f, 1.0f);
+			
+			// map value to [-1, 1]
+			float x = Random.value * 2.0f - 1.0f;
+			float y = Random.value * 2.0f - 1.0f;
+			x *= magnitude * damper / 10.0f;
+			y *= magnitude * damper / 10.0f;
+			
+			x += originalCamPos.x;
+			// Shakes in the horizontal X/Z plane; y here carries the Z offset and height is kept.
+			y += originalCamPos.z;
+			
+			gameObject.transform.position = new Vector3(x, originalCamPos.y, y);
+			
+			yield return null;
+		}
+		
+		// Restores the exact starting position so repeated shakes don't drift the camera.
+		gameObject.transform.position = originalCamPos;
+	}
+}
