@@ -329,7 +329,7 @@ public class EnemyAI : MonoBehaviour {
 			
 			
 			//If you're facing up on the map, then make it bump over 0.2 so you can read it better.
-			if (pc.playerFacing == PlayerControl.mapDirection.North)
+			if (pc.playerFacing == PlayerControl.Direction.North)
 			{
 				statusText.transform.Translate(statusText.transform.forward * 0.2f);
 			}
