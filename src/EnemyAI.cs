@@ -215,9 +215,8 @@ public class EnemyAI : MonoBehaviour {
 		//check if open to the north or south
 		if (yIndex-1 > 0 && DungeonGenerator.mazeRoom[xIndex, yIndex-1] == (int)DungeonGenerator.TileType.Floor) {
 			dist = Vector2.Distance(new Vector2(pc.xIndex, pc.yIndex), new Vector2(xIndex, yIndex-1));
-			// bestDist is never updated, so a later improving neighbour overrides an earlier one;
-			// the check order decides ties.
 			if (dist < bestDist) {
+				bestDist = dist;
 				nextX = xIndex;
 				nextY = yIndex-1;
 			}
@@ -226,6 +225,7 @@ public class EnemyAI : MonoBehaviour {
 		if (yIndex+1 < DungeonGenerator.maxDimension-1 && DungeonGenerator.mazeRoom[xIndex, yIndex+1] == (int)DungeonGenerator.TileType.Floor) {
 			dist = Vector2.Distance(new Vector2(pc.xIndex, pc.yIndex), new Vector2(xIndex, yIndex+1));
 			if (dist < bestDist) {
+				bestDist = dist;
 				nextX = xIndex;
 				nextY = yIndex+1;
 			}
@@ -235,6 +235,7 @@ public class EnemyAI : MonoBehaviour {
 		if (xIndex-1 > 0 && DungeonGenerator.mazeRoom[xIndex-1, yIndex] == (int)DungeonGenerator.TileType.Floor) {
 			dist = Vector2.Distance(new Vector2(pc.xIndex, pc.yIndex), new Vector2(xIndex-1, yIndex));
 			if (dist < bestDist) {
+				bestDist = dist;
 				nextX = xIndex-1;
 				nextY = yIndex;
 			}
@@ -243,6 +244,7 @@ public class EnemyAI : MonoBehaviour {
 		if (xIndex+1 < DungeonGenerator.maxDimension-1 && DungeonGenerator.mazeRoom[xIndex+1, yIndex] == (int)DungeonGenerator.TileType.Floor) {
 			dist = Vector2.Distance(new Vector2(pc.xIndex, pc.yIndex), new Vector2(xIndex+1, yIndex));
 			if (dist < bestDist) {
+				bestDist = dist;
 				nextX = xIndex+1;
 				nextY = yIndex;
 			}

@@ -190,8 +190,7 @@ public class MainMenu : MonoBehaviour
 				scrollingTextList.RemoveAt(i);
 				// Step back so the loop index does not skip the element that slid into the removed
 				// slot; the shrinking count keeps it from reading past the end.
-				if(i > 0)
-					i--;
+				i--;
 				if(textListCount > 0)
 					textListCount--;
 				

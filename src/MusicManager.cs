@@ -78,10 +78,6 @@ public class MusicManager : MonoBehaviour
 		// two seconds.
 		for(int i = 1; i <= (int)(1.0f/volumeIncrement); i++)
 			Invoke("increaseMusicVolume", 0.1f * i);
-		
-		// This toggle is scheduled 20 seconds out, long after the two-second fade-in has ended,
-		// and it flips the same flag the death check reads.
-		Invoke("toggleFadingMusicStatus", 1.0f/volumeIncrement);
 	}
 	
 	

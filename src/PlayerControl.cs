@@ -201,7 +201,7 @@ public class PlayerControl : MonoBehaviour
 		ApplicationControl.persistSaveData();
 		cameraBehavior.startDeathCameraShake();
 		setLastLogMessage("You have died.");
-		Invoke("returnToMenu", 2f);
+		Invoke("returnToMenu", 3f);
 	}
 
 	private void returnToMenu() {

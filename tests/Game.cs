@@ -14,6 +14,7 @@ public static class Game
 		Host.setPrefsFile(file);
 		Random.seed = seed;
 		Program.start();
+		Host.runFrame(0f);
 		return file;
 	}
 
