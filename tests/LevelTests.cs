@@ -63,4 +63,65 @@ public class LevelTests
 		Assert.Equal(4 * walls, built["wall"]);
 		Assert.InRange(Game.enemies.enemyList.Count, 1, 12);
 	}
+
+	[Fact]
+	public void fromTheLastLevelOnTheWalkDigsWiderCaves()
+	{
+		Game.level("wide", 1, 7);
+		checkMaze();
+		// the walker steps two tiles from the centre, so it stands on even tiles, and digs out
+		// the tiles to its west, north and south
+		for (int x = 0; x < 32; x += 2)
+			for (int y = 0; y < 32; y += 2)
+				if (tile(x, y) == 1)
+					Assert.Equal(new int[] {1, 1, 1}, new int[] {tile(x - 1, y), tile(x, y - 1), tile(x, y + 1)});
+	}
+
+	[Fact]
+	public void enemiesSpawnByLevelAwayFromThePlayersRowAndColumn()
+	{
+		Game.level("spawn", 1, 1);
+		PlayerControl pc = Game.player;
+		EnemyGenerator eGen = Game.enemies;
+		foreach (GameObject e in eGen.enemyList) {
+			EnemyAI ai = e.GetComponent<EnemyAI>();
+			Assert.Equal("Gang Member", ai.unitName);
+			Assert.Equal(1, tile(ai.xIndex, ai.yIndex));
+			Assert.NotEqual(pc.xIndex, ai.xIndex);
+			Assert.NotEqual(pc.yIndex, ai.yIndex);
+			Assert.Equal(0.49f, ai.enemyMarker.transform.position.y, 3);
+			Assert.Equal(Color.red, ai.enemyMarker.renderer.material.color);
+		}
+
+		foreach (int level in new int[] {3, 5, 7}) {
+			SortedSet<string> kinds = new SortedSet<string>();
+			for (int i = 0; i < 40; i++) kinds.Add(eGen.getRandomUnitPrefab(level).name);
+			Assert.Equal(level == 3 ? "Enforcer Gang Member" : level == 5 ? "Enforcer Thief" : "Enforcer Gang Member Thief", string.Join(" ", kinds));
+		}
+
+		eGen.spawnEnemies(7, 3);
+		Host.runFrame(0f);
+		Assert.InRange(eGen.enemyList.Count, 1, 3);
+		EnemyAI witch = eGen.enemyList[0].GetComponent<EnemyAI>();
+		Assert.Equal("Techno Witch", witch.unitName);
+		Assert.Equal(Color.magenta, witch.enemyMarker.renderer.material.color);
+	}
+
+	[Fact]
+	public void mapPrintsTheMazeRowByRow()
+	{
+		Game.level("map", 1, 1);
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter printed = new System.IO.StringWriter();
+		System.Console.SetOut(printed);
+		Program.step("map");
+		System.Console.SetOut(console);
+
+		string[] lines = printed.ToString().Split('\n');
+		for (int y = 0; y < 32; y++) {
+			string row = string.Empty;
+			for (int x = 0; x < 32; x++) row += tile(x, y) + " ";
+			Assert.Equal(row, lines[y]);
+		}
+	}
 }
