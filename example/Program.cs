@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 // The host's part: builds the two scenes as the editor would have set them up, then runs the

@@ -88,7 +88,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill }
 
 	public class GUIStyleState
 	{
