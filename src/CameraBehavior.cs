@@ -19,10 +19,16 @@ public class CameraBehavior : MonoBehaviour
 		StartCoroutine(shake(0.64f, 5f));
 	}
 
+	// the camera's place on its parent, kept while any shake runs
+	private Vector3 restCamPos;
+	private int runningShakes = 0;
+
 	private IEnumerator shake(float duration, float magnitude) {
 		float elapsed = 0.0f;
 		
-		Vector3 originalCamPos = gameObject.transform.position;
+		if (runningShakes++ == 0)
+			restCamPos = gameObject.transform.localPosition;
+		Vector3 originalCamPos = restCamPos;
 		
 		while (elapsed < duration) {
 			elapsed += Time.deltaTime;          
@@ -42,12 +48,13 @@ public class CameraBehavior : MonoBehaviour
 			// Shakes in the horizontal X/Z plane; y here carries the Z offset and height is kept.
 			y += originalCamPos.z;
 			
-			gameObject.transform.position = new Vector3(x, originalCamPos.y, y);
+			gameObject.transform.localPosition = new Vector3(x, originalCamPos.y, y);
 			
 			yield return null;
 		}
 		
-		// Restores the exact starting position so repeated shakes don't drift the camera.
-		gameObject.transform.position = originalCamPos;
+		// The last running shake restores the exact starting position, so overlapping shakes don't drift the camera.
+		if (--runningShakes == 0)
+			gameObject.transform.localPosition = originalCamPos;
 	}
 }

@@ -137,7 +137,7 @@ public class PlayerTests
 	public void eachShakeHasItsStrengthAndTheCameraReturns()
 	{
 		Game.level("shake", 1, 1);
-		Game.room(5, 10);
+		Game.room(5, 10, 5, 9);
 		CameraBehavior cam = pc.cameraBehavior;
 		Vector3 start = cam.transform.position;
 		Tuple<Action, float, float>[] shakes = {
@@ -156,6 +156,16 @@ public class PlayerTests
 			Assert.InRange(most, shake.Item3 / 40f, shake.Item3 / 10f + 0.0001f);
 			Assert.Equal(start, cam.transform.position);
 		}
+		// a step during a shake ends with the camera at its place on the player
+		Vector3 offset = start - pc.transform.position;
+		cam.startDamageCameraShake();
+		Host.press("Forward");
+		for (int i = 0; i < 10; i++)
+			Host.runFrame(0.1f);
+		at(5, 9);
+		Vector3 want = pc.transform.position + offset;
+		Assert.Equal(want.x, cam.transform.position.x, 4);
+		Assert.Equal(want.z, cam.transform.position.z, 4);
 	}
 
 	[Fact]

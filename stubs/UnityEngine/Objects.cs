@@ -172,7 +172,7 @@ namespace UnityEngine
 
 	public class Transform : Component
 	{
-		internal Vector3 localPosition;
+		public Vector3 localPosition;
 		internal Quaternion localRotation = Quaternion.identity;
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform>();
