@@ -10,7 +10,7 @@ public class MusicManager : MonoBehaviour
 	private float volumeIncrement = 0.05f; // What increments the audio is raised by
 	private float maxVolume = 1.0f;
 	private float minVolume;
-	private bool isFacingOutMusic;
+	private bool isFadingOutMusic;
 	
 	void Start()
 	{
@@ -36,7 +36,7 @@ public class MusicManager : MonoBehaviour
 			// while the player stays dead.
 			if(plPC != null &&
 				plPC.currentHealth <= 0 &&
-				isFacingOutMusic == false)
+				isFadingOutMusic == false)
 			{
 				toggleFadingMusicStatus();
 				fadeOutMusic();
@@ -92,7 +92,7 @@ public class MusicManager : MonoBehaviour
 	
 	public void toggleFadingMusicStatus()
 	{
-		isFacingOutMusic = !isFacingOutMusic;
+		isFadingOutMusic = !isFadingOutMusic;
 	}
 	
 	public void playMainMenuMusic()
