@@ -43,9 +43,8 @@ public class EnemyGenerator : MonoBehaviour {
 						unitPrefab = technoWitchPrefab;
 					}
 
-					// Uses 0.32 directly, which must match DungeonGenerator.tileSize.
 					GameObject enemyUnit = (GameObject) Instantiate(unitPrefab, 
-					                                                new Vector3(x * 0.32f, 0, y * 0.32f), 
+					                                                new Vector3(x * DungeonGenerator.tileSize, 0, y * DungeonGenerator.tileSize), 
 					                                                Quaternion.identity);
 
 					EnemyAI eAI = enemyUnit.GetComponent<EnemyAI>();
