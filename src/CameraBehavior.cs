@@ -40,15 +40,15 @@ public class CameraBehavior : MonoBehaviour
 			
 			// map value to [-1, 1]
 			float x = Random.value * 2.0f - 1.0f;
-			float y = Random.value * 2.0f - 1.0f;
+			float z = Random.value * 2.0f - 1.0f;
 			x *= magnitude * damper / 10.0f;
-			y *= magnitude * damper / 10.0f;
+			z *= magnitude * damper / 10.0f;
 			
 			x += originalCamPos.x;
-			// Shakes in the horizontal X/Z plane; y here carries the Z offset and height is kept.
-			y += originalCamPos.z;
+			// Shakes in the horizontal X/Z plane; height is kept.
+			z += originalCamPos.z;
 			
-			gameObject.transform.localPosition = new Vector3(x, originalCamPos.y, y);
+			gameObject.transform.localPosition = new Vector3(x, originalCamPos.y, z);
 			
 			yield return null;
 		}
